@@ -48,8 +48,7 @@ namespace KeyBLib
         {
             get
             {
-                var found = TryGetValue(BaseAPPConst.KeySuperUserName, out string value);
-                if (!found)
+                if (!TryGetValue(BaseAPPConst.KeySuperUserName, out string value))
                 {
                     value = mConfiguration.GetSection("SuperUser").GetSection("UserName").Value;
                     SetCacheItem(BaseAPPConst.KeySuperUserName, value);
